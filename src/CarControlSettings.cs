@@ -21,12 +21,13 @@ public class CarControlSettings : MonoBehaviour
 
     public void SteeringControl()
     {
+        SetValues(false, true);
+        PlayerPrefs.SetInt("WhichCarControlSelect", 2);
     }
 
     public void TiltControl()
     {
         SetValues(true, false);
-        // This tilt stores 1, which UIManager reads as steering-wheel mode.
         PlayerPrefs.SetInt("WhichCarControlSelect", 1);
     }
 

@@ -192,7 +192,9 @@ public class UIManager : MonoBehaviour
             return;
         }
 
-        if (Input.GetKey(KeyCode.F))
+        Timer();
+
+        if (Input.GetKeyDown(KeyCode.F))
         {
             FireBtn(true);
         }
@@ -279,6 +281,8 @@ public class UIManager : MonoBehaviour
     public void GameCompleted()
     {
         Singleton<GameController>.Instance.isGameCompleted = true;
+        Singleton<GameController>.Instance.SetUnlockLevels();
+        Singleton<GameController>.Instance.cameFromLevelCompleted = 1;
         // Waits two seconds, fades, then spawns the level-complete screen; isGameCompleted is set
         // first so Fading picks the completion ad path.
         StartCoroutine(Fading(LevelComppleteUI_Prefab, 2f));
@@ -299,7 +303,7 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Cycles the stored mode 0 buttons, 1 steering wheel, 2 tilt; any other stored value resets to
+    /// Cycles the stored mode 0 buttons, 1 tilt, 2 steering wheel; any other stored value resets to
     /// 0.
     /// </summary>
     public void ControlSwitchingBtnClicked()
@@ -321,8 +325,8 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Any value other than 0 or 1 falls to tilt, and each branch writes its id back so the stored
-    /// value becomes valid.
+    /// Any value other than 0 or 1 falls to the steering wheel, and each branch writes its id back
+    /// so the stored value becomes valid.
     /// </summary>
     void ControlSwitching()
     {
@@ -334,11 +338,11 @@ public class UIManager : MonoBehaviour
         }
         else if (switchId == 1)
         {
-            SteeringControl();
+            TiltControl();
         }
         else
         {
-            TiltControl();
+            SteeringControl();
         }
     }
 
@@ -351,13 +355,13 @@ public class UIManager : MonoBehaviour
     void SteeringControl()
     {
         SetValues(false, true);
-        PlayerPrefs.SetInt("WhichCarControlSelect", 1);
+        PlayerPrefs.SetInt("WhichCarControlSelect", 2);
     }
 
     void TiltControl()
     {
         SetValues(true, false);
-        PlayerPrefs.SetInt("WhichCarControlSelect", 2);
+        PlayerPrefs.SetInt("WhichCarControlSelect", 1);
     }
 
     /// <summary>
@@ -411,6 +415,7 @@ public class UIManager : MonoBehaviour
     public void setLevel(LevelProperties Lvl)
     {
         LevelsDetails = Lvl;
+        timerCounter = totalTime = Lvl.getLevelTime();
         StartCoroutine(findVehicleController());
         IsGameStart = true;
         LevelsDetails.setActiveEndPoint(false);

@@ -21,7 +21,7 @@ public class WWWFormScore : MonoBehaviour {
 
     private string Email;
 
-    private Text Status;
+    public Text Status;
     //---------------Country Name -------------
 
     public string playerPrefsKey = "Country";
