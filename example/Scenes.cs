@@ -269,7 +269,7 @@ public static class Scenes
         g.AddComponent<NavMeshAgent>();
         LevelProperties level = g.AddComponent<LevelProperties>();
         level.missionHandler = handler;
-        level.LevelTime = 60 + 30 * j;
+        level.LevelTime = 30 * (j + 1);
         level.PlayerVehicle = new LevelProperties.PlayerSetting { Name = "Player Car" };
         level.Vehicle_Enemy_Prefab = enemyCar;
         level.Fighter_Enemy_Prefab = enemyFighter;
