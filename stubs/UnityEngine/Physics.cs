@@ -104,13 +104,13 @@ public class LineRenderer : Behaviour
     public Vector3 GetPosition(int index) => index < points.Length ? points[index] : Vector3.zero;
 }
 
-/// <summary>Records what was played: isPlaying, lastOneShot, oneShotCount.</summary>
+/// <summary>Records what was played: isPlaying, oneShotCount.</summary>
 public class AudioSource : Behaviour
 {
-    public AudioClip clip, lastOneShot;
+    public AudioClip clip;
     public int oneShotCount;
     public bool isPlaying { get; private set; }
     public void Play() { isPlaying = true; }
     public void Stop() { isPlaying = false; }
-    public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { lastOneShot = clip; oneShotCount++; }
+    public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { oneShotCount++; }
 }
