@@ -15,6 +15,10 @@ public static class Scenes
         SceneManager.AddScene("Boot", Boot);
         SceneManager.AddScene("MainMenuScene", MainMenu);
         SceneManager.AddScene("GamePlayScene", GamePlay);
+        // The level select screen's names for the menu and the level.
+        SceneManager.AddScene("MainMenu", MainMenu);
+        SceneManager.AddScene("MissionSelection", MainMenu);
+        SceneManager.AddScene("PlayScene", GamePlay);
     }
 
     public static void Boot()

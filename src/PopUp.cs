@@ -168,6 +168,7 @@ public class PopUp : MonoBehaviour {
         {
             AdsManager.Instance.SetEvent("Notification");
             Constants.SetTotalCash(100);
+            topBarUI.TotalCashUI();
             closePopUp();
         }
         else if (action.Equals("FreeSpinVideo"))

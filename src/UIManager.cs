@@ -559,6 +559,6 @@ public class BaseUI : MonoBehaviour
             Singleton<GameController>.Instance.soundController.ButtonClick();
         }
         Time.timeScale = 1;
-        Destroy(this.gameObject);
+        this.gameObject.SetActive(false);
     }
 }

@@ -206,8 +206,10 @@ public class LevelTests : GameTest
         Assert.Equal(0f, Time.timeScale);
         Assert.True(ui.pausePanel.activeSelf);
         ui.pausePanel.GetComponent<BaseUI>().Resume();
-        Assert.True(ui.pausePanel == null);
+        Assert.False(ui.pausePanel.activeSelf);
         Assert.Equal(1f, Time.timeScale);
+        ui.PauseBtnPressed();
+        Assert.True(ui.pausePanel.activeSelf);
 
         ui = Level(1, 1);
         ui.PauseBtnPressed();

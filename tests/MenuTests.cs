@@ -186,25 +186,32 @@ public class MenuTests : GameTest
             Assert.Equal(j > 0, levels.stagesArray[j].activeSelf);
             Assert.Equal(j == 0, levels.stagesArray[j].transform.parent.GetComponent<Button>().interactable);
         }
+        Game.SelectedMission = 2;
+        Game.SelectedLevel = 3;
         levels.Play();
         Assert.True(levels.loadingPanel.activeSelf);
         Engine.Run(0.15f);
-        Assert.Contains("Scene 'PlayScene' is not registered", Log);
-        Assert.Null(Obj("Canvas"));
+        Assert.NotNull(Find<UIManager>());
+        MissionHandler handler = Find<MissionHandler>();
+        Assert.Equal((1, 2), (handler.MissionNo, handler.LevelNo));
 
         Menu();
         panel = Panel("LevelSelectPanel");
         panel.SetActive(true);
+        MainMenuUiController menu = Find<MainMenuUiController>();
         panel.GetComponent<LevelUIController>().BackClicked();
         Engine.Run(0.15f);
-        Assert.Null(Obj("Canvas"));
+        Assert.NotNull(Find<MainMenuUiController>());
+        Assert.NotSame(menu, Find<MainMenuUiController>());
 
         Menu();
         Panel("LevelSelectPanel").SetActive(true);
+        menu = Find<MainMenuUiController>();
         Input.SetKey(KeyCode.Escape, true);
         Engine.Frame();
         Input.SetKey(KeyCode.Escape, false);
-        Assert.Null(Obj("Canvas"));
-        Assert.Equal(2, Log.Split("Scene 'MissionSelection' is not registered").Length - 1);
+        Assert.NotNull(Find<MainMenuUiController>());
+        Assert.NotSame(menu, Find<MainMenuUiController>());
+        Assert.DoesNotContain("is not registered", Log);
     }
 }

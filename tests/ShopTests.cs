@@ -92,7 +92,9 @@ public class ShopTests : GameTest
         Assert.Equal(3 + 3 + 10 + 15, Constants.GetTotalMissile());
         for (int n = 1; n <= 4; n++) Assert.Equal(0, PlayerPrefs.GetInt("VehicleBuy_" + n));
 
-        foreach (string action in new[] { "Congrats", "Notification", "IncCash", "FreeCashOk" }) Pop(action);
+        Pop("Notification");
+        Assert.Equal("200", TopBar);
+        foreach (string action in new[] { "Congrats", "IncCash", "FreeCashOk" }) Pop(action);
         Assert.Equal(500, Constants.GetTotalCash());
         Assert.Equal("500", TopBar);
 
