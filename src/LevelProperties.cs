@@ -292,9 +292,9 @@ public class LevelProperties : MonoBehaviour
         path = new NavMeshPath();
         int count_outer = 0;
         int tFighters = totalFighters;
-        // The whole loop runs in a single frame with no yield. Groups with Count 0 are never
-        // skipped, so a zero-count group before the last fighter keeps the loop from ending.
-        while (tFighters > 0)
+        // The whole loop runs in a single frame with no yield. Groups with Count 0 are skipped, and
+        // the loop ends after the last group, so a later call spawns only what the groups still hold.
+        while (tFighters > 0 && count_outer < FighterEnemies.Length)
         {
             if (FighterEnemies[count_outer].Count > 0)
             {
@@ -326,6 +326,10 @@ public class LevelProperties : MonoBehaviour
 				if (tFighters <= 0) {
 					tFighters = 0;
 				}
+			}
+			else
+			{
+				count_outer++;
 			}
 		}
         StopCoroutine(Spwan());
@@ -461,8 +465,7 @@ public class LevelProperties : MonoBehaviour
             Debug.Log("Spawn Enemies called, inside While... T_D_Enemies..." + dEnemies);
             Debug.Log("after while...");
             Vector3 randomDirection = humanSP[Random.Range(0, humanSP.Length)].position;
-            // Groups with Count 0 are never skipped, and dangerEnemyFighter counts are not
-            // decremented.
+            // Groups with Count 0 are skipped, and each spawn decrements its group's Count.
             if (dangerEnemyFighter[counter].Count>0)
             {
                 Debug.Log("Spawn danger enemy : "+counter);
@@ -475,9 +478,8 @@ public class LevelProperties : MonoBehaviour
                     enemyObject.GetComponentInChildren<Gangster>().ChangeAimTarget("Player");
                 }
                 dEnemies--;
-                // Group advance reads FighterEnemies, not dangerEnemyFighter, so both arrays must
-                // cover the indices reached here.
-                if (FighterEnemies[counter].Count <= 0)
+                dangerEnemyFighter[counter].Count -= 1;
+                if (dangerEnemyFighter[counter].Count <= 0)
                 {
                     counter++;
                 }
@@ -485,6 +487,10 @@ public class LevelProperties : MonoBehaviour
                 {
                     dEnemies = 0;
                 }
+            }
+            else
+            {
+                counter++;
             }
 
 

@@ -32,8 +32,10 @@ public class MainMenuUiController : MonoBehaviour
         }
 
         Singleton<GameController>.Instance.soundController.PlayMainMenuMusic();
-        // Unlike the banner call above, this dereferences AdsManager.Instance with no null check.
-        AdsManager.Instance.SetEvent("Main Menu Screen");
+        if (AdsManager.Instance != null)
+        {
+            AdsManager.Instance.SetEvent("Main Menu Screen");
+        }
         // Coming back from a completed level opens mission selection straight away instead of the
         // main panel.
         if (Singleton<GameController>.Instance.cameFromLevelCompleted == 1)
@@ -133,7 +135,7 @@ public class MainMenuUiController : MonoBehaviour
                 Singleton<GameController>.Instance.soundController.GetComponent<Fading>().enabled = false;
                 SpinUI.SetActive(true);
                 uiHandler.backSpin.SetActive(true);
-                AdsManager.Instance.SetEvent("Play Btutton");
+                AdsManager.Instance.SetEvent("Spin Button");
                 break;
             case 7:
                 Singleton<GameController>.Instance.soundController.GetComponent<Fading>().enabled = true;

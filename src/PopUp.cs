@@ -40,15 +40,14 @@ public class PopUp : MonoBehaviour {
 
     void PopUpActionCallBack(RewardVideoResults result, RewardType type, int rewardAmount)
     {
-        // Cash is granted only on a Completed result, and only that result removes this handler
-        // from the event.
+        // Cash is granted only on a Completed result; every result removes this handler from the
+        // event. The pop-up may already be gone when the video ends.
+        AdsManager.Instance.OnRewardedVideoCallBack -= PopUpActionCallBack;
         if (result.Equals(RewardVideoResults.Completed))
         {
-            AdsManager.Instance.OnRewardedVideoCallBack -= PopUpActionCallBack;
-
             Constants.SetTotalCash(100); //reward user here
             topBarUI.TotalCashUI();
-            closePopUp();
+            if (this) closePopUp();
         }
 
 

@@ -62,7 +62,7 @@ public class RopeRay : MonoBehaviour {
             {
                 return;
             }
-            Debug.DrawRay(lineStartPoint.position, hit.point, Color.green);
+            Debug.DrawRay(lineStartPoint.position, hit.point - lineStartPoint.position, Color.green);
             // Only one rope per flight: isRopeCreated stays true until it is cleared elsewhere;
             // Start resets it to false.
             if (PlayerInputCtrl.isRope && !RopeController.isRopeCreated && hit.collider.tag == "Building" )

@@ -102,13 +102,14 @@ public class WWWFormScore : MonoBehaviour {
         // Stopped right after one reading, since only a single fix is used.
         Input.location.Stop();
 
-        WWW www = new WWW("https://maps.googleapis.com/maps/api/geocode/xml?latlng=" + latitude + "," + longitude + "&sensor=true");
+        WWW www = new WWW("https://maps.googleapis.com/maps/api/geocode/xml?latlng=" + latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + longitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&sensor=true");
         yield return www;
 
         // Check returned error
         if (www.error != null)
         {
             Status.text = www.error;
+            yield break;
         }
 
         // Load the returned XML-string into an XmlDocument

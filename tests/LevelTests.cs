@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityStandardAssets.ImageEffects;
@@ -65,6 +66,18 @@ public class LevelTests : GameTest
         Assert.Equal(3, fighters.Length);
         Assert.All(fighters, g => Assert.Same(player, g.aimTarget));
         Assert.Equal(new[] { "Bat", "Bat", "Normal" }, fighters.Select(g => g.behaviour).OrderBy(b => b));
+
+        // Level 6's crowd takes one of each danger group (Bat, Pistol). Fighters spawned again skip an
+        // empty group, then none are left to come, and the frame ends.
+        ui = Level(1, 6);
+        Engine.Run(0.3f);
+        string[] Behaviours(string name) => UnityEngine.Object.FindObjectsOfType<Gangster>().Where(g => g.transform.parent.name == name).Select(g => g.behaviour).OrderBy(b => b).ToArray();
+        Assert.Equal(new[] { "Bat", "Pistol" }, Behaviours("Normal Human"));
+        LevelProperties level = ui.LevelsDetails;
+        level.FighterEnemies = new[] { new LevelProperties.EnemyFighters(), new LevelProperties.EnemyFighters { EnemyFighterType = LevelProperties.EnemyFighters.EnemyType.Rifle, Count = 1 } };
+        for (int i = 0; i < 2; i++) Assert.True(Task.Run(() => { level.spawnFightersNow(); Engine.Frame(); }).Wait(5000));
+        Assert.Equal(new[] { "Bat", "Bat", "Pistol", "Rifle" }, Behaviours("Danger Enemy"));
+        Assert.DoesNotContain("Error", Log);
     }
 
     [Fact]

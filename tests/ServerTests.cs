@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Threading;
 using Servers;
 using UnityEngine;
@@ -36,11 +37,15 @@ public class ServerTests : GameTest
     [Fact]
     public void TheFixGivesTheCountryOrKeepsTheStoredOne()
     {
+        // On a device whose locale writes decimal commas.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         PlayerPrefs.SetString("Country", "XX");
         Input.location.SetFix(48.85f, 2.35f);
         Menu();
         WWWFormScore score = Find<WWWFormScore>();
         RunUntil(() => score.Status.text.StartsWith("Coutry"));
+        CultureInfo.CurrentCulture = culture;
         Assert.Equal("FR", PlayerPrefs.GetString("Country"));
         Assert.Equal("Coutry FR", score.Status.text);
 

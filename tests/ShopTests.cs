@@ -112,13 +112,16 @@ public class ShopTests : GameTest
         Assert.Contains(Constants.GetTotalCash() - 500, menu.SpinUI.GetComponent<DailySpinUIController>().prizeCash);
         Assert.Equal(0, PlayerPrefs.GetInt("SpinAvailable", 1));
 
+        // A video that isn't completed pays nothing, then or when a later video completes.
         int cash = Constants.GetTotalCash();
         Pop("watch_video");
         Engine.Run(0.3f);
         Assert.Equal(cash, Constants.GetTotalCash());
-        AdsManager.Instance.OnRewardedVideoCallBack(RewardVideoResults.Completed, RewardType.Cash, 100);
+        AdsManager.Instance.rewardedVideoResult = RewardVideoResults.Completed;
+        Pop("watch_video");
         Assert.Equal(cash + 100, Constants.GetTotalCash());
         Assert.Equal((cash + 100).ToString(), TopBar);
+        Assert.Null(AdsManager.Instance.OnRewardedVideoCallBack);
     }
 
     [Fact]

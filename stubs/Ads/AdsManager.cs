@@ -35,15 +35,18 @@ public class AdsManager : MonoBehaviour
     public void OnReplayButton() { Debug.Log("Ads: OnReplayButton"); }
     public void OnHomeButton() { Debug.Log("Ads: OnHomeButton"); }
 
+    /// <summary>The result the next video reports; only a test sets another than Failed.</summary>
+    public RewardVideoResults rewardedVideoResult = RewardVideoResults.Failed;
+
     /// <summary>
-    /// There is no video to show, so the result reported is Failed and no reward follows.
+    /// There is no video to show; the result reported is rewardedVideoResult.
     /// </summary>
     public void ShowUnityAds_RewardedVideo(RewardType type, int amount)
     {
         Debug.Log("Ads: ShowUnityAds_RewardedVideo " + type + " " + amount + " (no video available)");
         if (OnRewardedVideoCallBack != null)
         {
-            OnRewardedVideoCallBack(RewardVideoResults.Failed, type, amount);
+            OnRewardedVideoCallBack(rewardedVideoResult, type, amount);
         }
     }
 }
