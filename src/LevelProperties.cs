@@ -52,7 +52,7 @@ public class LevelProperties : MonoBehaviour
     /// </summary>
     public int totalFighters;
     /// <summary>
-    /// When false, Spwan only delays its start by one frame; the fighters are still spawned.
+    /// When false, Spawn only delays its start by one frame; the fighters are still spawned.
     /// </summary>
     public bool IsSpawnFighterEnemies;
 
@@ -114,13 +114,13 @@ public class LevelProperties : MonoBehaviour
     }
 
     /// <summary>
-    /// Stops every coroutine on this component, including SpwanVehicle and SpawnEnemies if still
+    /// Stops every coroutine on this component, including SpawnVehicle and SpawnEnemies if still
     /// running, before restarting the fighter spawn.
     /// </summary>
     public void spawnFightersNow()
     {
         StopAllCoroutines();
-        StartCoroutine(Spwan());
+        StartCoroutine(Spawn());
     }
     public void setActiveEndPoint(bool b)
     {
@@ -150,8 +150,7 @@ public class LevelProperties : MonoBehaviour
         // Awake) before this runs.
         PlayerVehicle.IndexOfVehicle = GameController.Instance.SelectedVehicle;
         print("Vehicle Index : " + PlayerVehicle.IndexOfVehicle);
-        var V = manager.PlayerList[PlayerVehicle.IndexOfVehicle];
-        var SelectedVehicle = Instantiate(V, spawnPointForPlayerVehicle.position, spawnPointForPlayerVehicle.rotation);
+        var SelectedVehicle = Instantiate(manager.PlayerList[PlayerVehicle.IndexOfVehicle], spawnPointForPlayerVehicle.position, spawnPointForPlayerVehicle.rotation);
         PlayerVehicle.Vehicle = SelectedVehicle;
         SelectedVehicle.name = PlayerVehicle.Name;
     }
@@ -200,17 +199,17 @@ public class LevelProperties : MonoBehaviour
             startVehicle();
         }
 
-        // Vehicles spawn first; SpwanVehicle starts Spwan afterwards, so fighters are not started
+        // Vehicles spawn first; SpawnVehicle starts Spawn afterwards, so fighters are not started
         // directly here when vehicles exist. In a tutorial level with vehicles, fighters wait for
         // spawnFightersNow.
         StopAllCoroutines();
         if (totalEnemyVehicle>0)
         {
-            StartCoroutine(SpwanVehicle());
+            StartCoroutine(SpawnVehicle());
         }
         else if (totalFighters>0)
         {
-            StartCoroutine(Spwan());
+            StartCoroutine(Spawn());
         }
         // Crowd spawning runs alongside the vehicle or fighter spawn rather than after it.
         if (IsCrowded)
@@ -282,9 +281,9 @@ public class LevelProperties : MonoBehaviour
     }
 
     /// <summary>
-    /// Spwan this instance.
+    /// Spawn this instance.
     /// </summary>
-    IEnumerator Spwan()
+    IEnumerator Spawn()
     {
         // yield return null only waits one frame and does not leave the coroutine.
         if (!IsSpawnFighterEnemies)
@@ -312,7 +311,7 @@ public class LevelProperties : MonoBehaviour
 
                 }
 				SetEnemyBehaviour (go, FighterEnemies[count_outer].EnemyFighterType,1);
-                // Decrements the serialized Count itself, so a second call to Spwan sees fewer
+                // Decrements the serialized Count itself, so a second call to Spawn sees fewer
                 // fighters in these groups.
                 FighterEnemies[count_outer].Count -= 1;
                 
@@ -332,14 +331,14 @@ public class LevelProperties : MonoBehaviour
 				count_outer++;
 			}
 		}
-        StopCoroutine(Spwan());
+        StopCoroutine(Spawn());
     }
 
     /// <summary>
-    /// Spwans the vehicle.
+    /// Spawns the vehicle.
     /// </summary>
     /// <returns>The vehicle.</returns>
-    IEnumerator SpwanVehicle()
+    IEnumerator SpawnVehicle()
     {
         path = new NavMeshPath();
         int count_outer = 0;
@@ -379,9 +378,9 @@ public class LevelProperties : MonoBehaviour
         }
 		// Fighters follow vehicles only outside tutorial levels.
 		if (totalFighters > 0&&!isTutorialLevel) {
-			StartCoroutine (Spwan ());
+			StartCoroutine (Spawn ());
 		}
-        StopCoroutine(SpwanVehicle());
+        StopCoroutine(SpawnVehicle());
         yield return null;
     }
 
@@ -438,7 +437,7 @@ public class LevelProperties : MonoBehaviour
         
 		if (totalFighters > 0&&!isTutorialLevel) 
 		{
-			StartCoroutine (Spwan ());
+			StartCoroutine (Spawn ());
 		}
         
         StopCoroutine(SpawnPoliceVehicle());
