@@ -6,11 +6,11 @@ using UnityEngine;
 public class CarControlSettings : MonoBehaviour
 {
     public RCCCarControllerV2 carControllerObj;
-    UIManager uiManger;
+    UIManager uiManager;
     // Start is called before the first frame update
     void Start()
     {
-        uiManger = FindObjectOfType<UIManager>();
+        uiManager = FindObjectOfType<UIManager>();
     }
 
     public void ButtonsControl()

@@ -41,7 +41,7 @@ public class MissionHandler : MonoBehaviour {
             LevelNo = GameController.Instance.SelectedLevel - 1;
         }
     
-        ActivatMission(MissionNo, LevelNo);
+        ActivateMission(MissionNo, LevelNo);
     }
     /// <summary>
     /// Mission 10 is activated; when Missions has 10 or fewer entries, this index matches none and
@@ -49,7 +49,7 @@ public class MissionHandler : MonoBehaviour {
     /// </summary>
     void ActiveTutorial()
     {
-        ActivatMission(10, 0);
+        ActivateMission(10, 0);
         UIManager manager = FindObjectOfType<UIManager>();
         manager.openTutorialStep(0);
         TutorialLevel.GetComponent<LevelProperties>().setTutorial(true);
@@ -60,7 +60,7 @@ public class MissionHandler : MonoBehaviour {
     /// branches. Unselected missions switch off their own objects but leave their levels' states
     /// unchanged. An out-of-range lvl leaves MissionGame as it was and turns all its levels off.
     /// </summary>
-    void ActivatMission(int msn, int lvl)
+    void ActivateMission(int msn, int lvl)
     {
         // Prints the fields, not the msn and lvl arguments.
         print("Mission NO : "+MissionNo+" Level NO: "+LevelNo);
