@@ -179,7 +179,7 @@ public static class Scenes
         ui.EndMessage = Obj("EndMessage", hud);
         ui.EndingMsg_txt = Label("EndingMsg", ui.EndMessage);
         ui.EndingMsg_Title_txt = Label("EndingMsgTitle", ui.EndMessage);
-        LaodingScene loading = Add<LaodingScene>("LoadingScene", hud);
+        LoadingScene loading = Add<LoadingScene>("LoadingScene", hud);
         loading.loadingObj = Obj("Loading", loading.gameObject, false);
         loading.Bar = Add<Image>("LoadingBar", loading.loadingObj);
         ui.LoadingSceneObj = loading.gameObject;

@@ -101,7 +101,7 @@ public class UIManager : MonoBehaviour
     {
         if (LoadingSceneObj)
         {
-            LoadingSceneObj.GetComponent<LaodingScene>().startScene(sceneName, true, "Unity");
+            LoadingSceneObj.GetComponent<LoadingScene>().startScene(sceneName, true, "Unity");
         }
     }
 

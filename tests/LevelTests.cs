@@ -200,7 +200,7 @@ public class LevelTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("SwitchModeTut"));
         ui.continueTutorial();
         ui.LoadMyScene("MainMenuScene");
-        LaodingScene loading = ui.LoadingSceneObj.GetComponent<LaodingScene>();
+        LoadingScene loading = ui.LoadingSceneObj.GetComponent<LoadingScene>();
         Assert.True(loading.loadingObj.activeSelf);
         Engine.Frame();
         Assert.Equal(2, Application.loadedLevel);

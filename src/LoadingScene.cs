@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Loading screen: loads a scene asynchronously and fills its bar from the load's progress.
 /// </summary>
-public class LaodingScene : MonoBehaviour
+public class LoadingScene : MonoBehaviour
 {
     public GameObject loadingObj;
     public Image Bar;
