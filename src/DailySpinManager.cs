@@ -100,8 +100,7 @@ public class DailySpinManager : MonoBehaviour
         currentDate = DateTime.Now;
         // LastSpin holds DateTime.ToBinary as a decimal string; a non-numeric value makes
         // Convert.ToInt64 throw.
-        long temp = Convert.ToInt64(PlayerPrefs.GetString("LastSpin"));
-        DateTime oldDate = DateTime.FromBinary(temp);
+        oldDate = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("LastSpin")));
 
         difference = currentDate.Subtract(oldDate);
     }

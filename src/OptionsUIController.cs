@@ -80,9 +80,8 @@ public class OptionsUIController : MonoBehaviour {
     void InitCarControlLbl()
     {
 
-        int i = PlayerPrefs.GetInt("WhichCarControlSelect", 0);
-        counter = i;
-            ShowControlName(i);
+        counter = PlayerPrefs.GetInt("WhichCarControlSelect", 0);
+        ShowControlName(counter);
 
         
     }

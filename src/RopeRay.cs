@@ -21,7 +21,7 @@ public class RopeRay : MonoBehaviour {
     private GameObject hitPointObj;
 
     private int ropableMask;
-    private Vector3 temp;
+    private Vector3 targetPosition;
     private GameObject tempObject;
 
     private void Start()
@@ -49,10 +49,6 @@ public class RopeRay : MonoBehaviour {
         // middle.
         Ray ray =  this.gameObject.GetComponent<Camera>().ViewportPointToRay(new Vector3(0.5f, 0.7f));
         RaycastHit hit;
-        float x = this.transform.position.x;
-        x += 0.6f;
-        float y = this.transform.position.y;
-        y += 2.0f;
 
         if(Physics.Raycast(ray, out hit, 200.0f, ropableMask))
         {
@@ -72,9 +68,9 @@ public class RopeRay : MonoBehaviour {
                 GameObject tempHitPoint = Instantiate(hitPointObj, hit.point, Quaternion.identity);
                 tempHitPoint.name = "Rope Hit Point";
 
-				// temp was just filled by SetDestination, so the player aims 1.5 units below the
+				// targetPosition was just filled by SetDestination, so the player aims 1.5 units below the
 				// hit point.
-				PlayerCtrl.targetPosition = temp;
+				PlayerCtrl.targetPosition = targetPosition;
                 PlayerCtrl.targetTransform = hit.transform;
 
                  GameObject player = GameObject.Find("Fighter Player");
@@ -163,10 +159,10 @@ public class RopeRay : MonoBehaviour {
     /// </summary>
     public void SetDestination(Vector3 destination)
     {
-        temp.x = destination.x;
-        temp.y = destination.y - 1.5f;
-        temp.z = destination.z;
-        Instantiate(hitPointObj, temp, Quaternion.identity);
+        targetPosition.x = destination.x;
+        targetPosition.y = destination.y - 1.5f;
+        targetPosition.z = destination.z;
+        Instantiate(hitPointObj, targetPosition, Quaternion.identity);
     }
 
     /// <summary>

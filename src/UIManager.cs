@@ -308,7 +308,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void ControlSwitchingBtnClicked()
     {
-        int switchId = PlayerPrefs.GetInt("WhichCarControlSelect"); ;
+        int switchId = PlayerPrefs.GetInt("WhichCarControlSelect");
         if (switchId == 0)
         {
             PlayerPrefs.SetInt("WhichCarControlSelect", 1);

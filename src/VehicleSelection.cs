@@ -168,17 +168,15 @@ public class VehicleSelection : MonoBehaviour {
 			Singleton<GameController>.Instance.soundController.ButtonClick ();
 		}
 
-        int temp = ArrowCounter;
-
         // Only locked vehicles reach the popups; pressing on an owned one does nothing. A price
         // equal to the cash total is enough. No cash is taken here; the popup receives "Vehicle_"
         // plus the index.
-        if (PlayerPrefs.GetInt("VehicleBuy_" + temp) == 1)
+        if (PlayerPrefs.GetInt("VehicleBuy_" + ArrowCounter) == 1)
         {
-            if (vehiclePrice_val[temp] <= Constants.GetTotalCash())
+            if (vehiclePrice_val[ArrowCounter] <= Constants.GetTotalCash())
             {
                 GameObject clone = Instantiate(popUp);
-                clone.GetComponent<PopUp>().setPopUp("CONFIRMATION", "Are You Sure?", "yes", "Vehicle_" + temp);
+                clone.GetComponent<PopUp>().setPopUp("CONFIRMATION", "Are You Sure?", "yes", "Vehicle_" + ArrowCounter);
                 // false keeps the popup's local layout instead of its world position.
                 clone.transform.SetParent(parent.transform, false);
 
